@@ -43,6 +43,7 @@ public class AimingArrowGhost : MonoBehaviour {
     {
         // A copy of the mesh is made, so later reshaping of the live arrow leaves the ghost
         // unchanged.
+        Destroy(_meshFilter.sharedMesh);
         _meshFilter.mesh = (Mesh) Instantiate(mesh);
 
         transform.rotation = rotation;

@@ -27,8 +27,8 @@ public class Object
     {
         if (obj is Component component)
             component.gameObject._components.Remove(component);
-        else
-            ((GameObject)obj).transform.parent = null;
+        else if (obj is GameObject gameObject)
+            gameObject.transform.parent = null;
     }
 }
 
