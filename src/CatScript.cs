@@ -161,7 +161,7 @@ public class CatScript : MonoBehaviour {
             // MassFactor of its mass, e.g. 0.2 × 5 = 1 added.
             this.transform.parent = collider.transform;
             
-            ((GameObject)this.transform.parent.gameObject).GetComponent<Rigidbody2D>().mass += _rigidbody2D.mass * MassFactor;
+            this.transform.parent.gameObject.GetComponent<Rigidbody2D>().mass += _rigidbody2D.mass * MassFactor;
 
             Destroy(_rigidbody2D);
             _rigidbody2D = null;
@@ -176,7 +176,7 @@ public class CatScript : MonoBehaviour {
         s_catPodiumCount++;
         if (s_catPodiumCount == 1)
         {
-            ((GameObject)gameObject).GetComponent<Rigidbody2D>().freezeRotation = false;
+            gameObject.GetComponent<Rigidbody2D>().freezeRotation = false;
             SetCatOnTower();
         }
         else
