@@ -5,7 +5,7 @@ public class AimingArrowGhost : MonoBehaviour {
     static AimingArrowGhost _instance;
     private MeshFilter _meshFilter;
     private MeshRenderer _meshRenderer;
-    private bool showGhostArrow;
+    private bool _showGhostArrow;
     private bool _blockGhostArrow;
 
     public Material GhostArrowMaterial; 
@@ -20,7 +20,7 @@ public class AimingArrowGhost : MonoBehaviour {
         (MeshRenderer)gameObject.AddComponent(typeof(MeshRenderer));
         _meshRenderer.sharedMaterial = GhostArrowMaterial;
 
-        showGhostArrow = false;
+        _showGhostArrow = false;
 
 	}
 	
@@ -30,7 +30,7 @@ public class AimingArrowGhost : MonoBehaviour {
     {
         // Showing needs a saved shot and no block; Disable clears both flags, so the next Show
         // stays hidden until SetGhostArrow runs again.
-        if(showGhostArrow && !_blockGhostArrow)
+        if(_showGhostArrow && !_blockGhostArrow)
         gameObject.SetActive(true);
     }
 
@@ -48,7 +48,7 @@ public class AimingArrowGhost : MonoBehaviour {
 
         transform.rotation = rotation;
 
-        showGhostArrow = true;
+        _showGhostArrow = true;
     }
 
     public void Block()
@@ -59,7 +59,7 @@ public class AimingArrowGhost : MonoBehaviour {
     public void Disable()
     {
         gameObject.SetActive(false);
-        showGhostArrow = false;
+        _showGhostArrow = false;
         _blockGhostArrow = false;
     }
 

@@ -35,9 +35,9 @@ public class InputManager : MonoBehaviour {
         {
             // The Android back button sends the app to the background through the current activity
             // instead of quitting.
-            AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject ca = up.GetStatic<AndroidJavaObject>("currentActivity");
-            ca.Call<bool>("moveTaskToBack", new object[1] { true });
+            AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+            currentActivity.Call<bool>("moveTaskToBack", new object[1] { true });
         }
 
         if (Input.GetKeyDown(KeyCode.Mouse0))
