@@ -24,7 +24,7 @@ public class AimingArrow : MonoBehaviour
         if(valid)
         _meshRenderer.sharedMaterial.SetColor("_Color", new Color(1,1,0,1));
          else
-         _meshRenderer.sharedMaterial.SetColor("_Color", new Color(1,0,0,1));
+         _meshRenderer.sharedMaterial.SetColor("_Color", Color.red);
     }
 
     private int _tipIndex;
@@ -50,7 +50,7 @@ public class AimingArrow : MonoBehaviour
         // CenterOffset back to that same vertex.
         _tipIndex = _builder.AddTriangle(new Vector3(0, Length + CenterOffset, 0),
                                          new Vector3(-Width, CenterOffset, 0),
-                                         new Vector3(Width, CenterOffset, 0), new Color(1, 1, 1, 1));        
+                                         new Vector3(Width, CenterOffset, 0), Color.white);        
         
         _meshFilter.sharedMesh = _builder.GetMesh();
 
